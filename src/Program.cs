@@ -40,7 +40,7 @@ namespace ViperionBootstrapper
 
                     if (understoodResponse.ToLower() == "yes")
                     {
-                        string downloadUrl = "https://downloads.example/ViperionV2.zip";
+                        string downloadUrl = Environment.GetEnvironmentVariable("VIPERION_DOWNLOAD_URL") ?? "https://downloads.example/ViperionV2.zip";
 
                         string tempDirectory = Path.Combine(Path.GetTempPath(), "ViperionV2.zip");
                         string extractDirectory = Path.Combine(Path.GetTempPath(), "ViperionV2");
@@ -57,7 +57,7 @@ namespace ViperionBootstrapper
                                 Directory.CreateDirectory(extractDirectory);
                             }
 
-                            ZipFile.ExtractToDirectory(tempDirectory, extractDirectory);
+                            ZipFile.ExtractToDirectory(tempDirectory, extractDirectory, true);
 
                             string executablePath = Path.Combine(extractDirectory, "bin", "ViperionV2.exe");
                             if (File.Exists(executablePath))
