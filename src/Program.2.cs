@@ -86,7 +86,7 @@ namespace ViperionBootstrapper
 
         static void LaunchViperionV2()
         {
-            string viperionV2Path = @"C:\Users\exampleuser\Downloads\ViperionV2\bin\Debug\net8.0-windows\ViperionV2.exe";
+            string viperionV2Path = Environment.GetEnvironmentVariable("VIPERION_V2_PATH") ?? @"C:\Users\exampleuser\Downloads\ViperionV2\bin\Debug\net8.0-windows\ViperionV2.exe";
 
             ProcessStartInfo startInfo = new ProcessStartInfo();
             startInfo.FileName = viperionV2Path;
