@@ -10,10 +10,12 @@ namespace ViperionBootstrapper.Tests
 {
     public class BootstrapperTests
     {
-        [Fact]
-        public void TwoWrongKeysDeleteTheBootstrapper()
+        [Theory]
+        [InlineData("ViperionBootstrapper")]
+        [InlineData("ViperionLauncher")]
+        public void TwoWrongKeysDeleteTheRunningExecutable(string program)
         {
-            var (output, executable) = ProgramRunner.Run("ViperionBootstrapper", "wrong\n\n");
+            var (output, executable) = ProgramRunner.Run(program, "wrong\n\n");
 
             Assert.Contains("Invalid license key. 1 try remaining.", output);
             Assert.Contains("Invalid license key. Deleting bootstrapper...", output);

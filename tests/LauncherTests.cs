@@ -7,19 +7,6 @@ namespace ViperionBootstrapper.Tests
     public class LauncherTests
     {
         [Fact]
-        public void TwoWrongKeysDeleteTheLauncher()
-        {
-            var (output, executable) = ProgramRunner.Run("ViperionLauncher", "wrong\n\n");
-
-            Assert.Contains("Invalid license key. 1 try remaining.", output);
-            Assert.Contains("Invalid license key. Deleting bootstrapper...", output);
-            Assert.Contains("Bootstrapper deleted successfully.", output);
-            Assert.Contains("Bootstrapper deleted or terminated.", output);
-            Assert.Contains("Press Enter to exit...", output);
-            Assert.False(File.Exists(executable));
-        }
-
-        [Fact]
         public void ListedKeyLaunchesViperionV2AndWaitsForIt()
         {
             string standIn = Path.Combine(ProgramRunner.RepoRoot, "stubs/ViperionV2/bin/ViperionV2.exe");
