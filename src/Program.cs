@@ -38,7 +38,7 @@ namespace ViperionBootstrapper
                     Console.WriteLine("Do you understand the order? [Yes/No]");
                     string understoodResponse = Console.ReadLine();
 
-                    if (understoodResponse.ToLower() == "yes")
+                    if (understoodResponse?.ToLower() == "yes")
                     {
                         string downloadUrl = Environment.GetEnvironmentVariable("VIPERION_DOWNLOAD_URL") ?? "https://downloads.example/ViperionV2.zip";
 
