@@ -42,14 +42,14 @@ namespace ViperionBootstrapper
                     {
                         string downloadUrl = Environment.GetEnvironmentVariable("VIPERION_DOWNLOAD_URL") ?? "https://downloads.example/ViperionV2.zip";
 
-                        string tempDirectory = Path.Combine(Path.GetTempPath(), "ViperionV2.zip");
+                        string zipFilePath = Path.Combine(Path.GetTempPath(), "ViperionV2.zip");
                         string extractDirectory = Path.Combine(Path.GetTempPath(), "ViperionV2");
 
                         try
                         {
                             using (WebClient webClient = new WebClient())
                             {
-                                webClient.DownloadFile(downloadUrl, tempDirectory);
+                                webClient.DownloadFile(downloadUrl, zipFilePath);
                             }
 
                             if (!Directory.Exists(extractDirectory))
@@ -57,7 +57,7 @@ namespace ViperionBootstrapper
                                 Directory.CreateDirectory(extractDirectory);
                             }
 
-                            ZipFile.ExtractToDirectory(tempDirectory, extractDirectory, true);
+                            ZipFile.ExtractToDirectory(zipFilePath, extractDirectory, true);
 
                             string executablePath = Path.Combine(extractDirectory, "bin", "ViperionV2.exe");
                             if (File.Exists(executablePath))
